@@ -309,7 +309,7 @@ public class MainController : MonoBehaviour {
 		if (st != null) {
 
             station_now = st;
-			station_now.InitSpots (!revers, (int)StaticData.Upgrades [StaticData.CurrentLine] [UpgradeType.Capacity].Value);
+			station_now.InitSpots (!revers, (int)StaticData.Upgrades [StaticData.SelectedTrain] [UpgradeType.Capacity].Value);
 
             minmap.AddStation(0, station_now.name);
         } else if (NextNode.GetComponent<Station>() != null){
@@ -335,7 +335,7 @@ public class MainController : MonoBehaviour {
 		}
 
 		t1.position = node.transform.TransformPoint (revers ? node.WayPointRevers [ind] : node.WayPointDirect [ind]);
-		t2.position = node.transform.TransformPoint (node.WayPointDirect [ind + 1]);
+		t2.position = node.transform.TransformPoint (revers ? node.WayPointRevers [ind + 1] : node.WayPointDirect [ind + 1]);
 
 		player.Init (t1, t2);
 		SelectNextWP ();
@@ -763,7 +763,7 @@ public class MainController : MonoBehaviour {
 		station_now = node.GetComponent<Station> ();
 		events.OnEnterStation (station_now);
 		station_now.GetStopSign (!revers).SetActive (true);
-		station_now.GetExitPoint (!revers);
+		currentGetOutPosition = station_now.GetExitPoint (!revers);
 
 		snd_controller.EnterStation ();
     }

@@ -33,6 +33,11 @@ public class MenuController : MonoBehaviour
 		// Progress has to be loaded before the gold text is filled in.
 		StaticData.Init ();
 		first_time_in_menu = false;
+		// The game's Upgrades button comes back here straight to the shop.
+		if (load_upgrade) {
+			Mode.SetActive (false);
+			Upgrades.SetActive (true);
+		}
 		load_upgrade = false;
 		// Resets the skybox tint and ambient light to mid grey for the menu.
 		RenderSettings.skybox.SetColor("_Tint", new Color(0.5f, 0.5f, 0.5f));
@@ -82,6 +87,8 @@ public class MenuController : MonoBehaviour
 	public void Clear()
 	{
 		PlayerPrefs.DeleteAll();
+		// The next Init reads the cleared prefs, so the defaults replace the progress in memory too.
+		StaticData.Loaded = false;
 		SceneManager.LoadScene("Game");
 	}
 	

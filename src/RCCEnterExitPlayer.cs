@@ -37,6 +37,7 @@ public class RCCEnterExitPlayer : MonoBehaviour {
         getInButton.onClick.AddListener(() => { canAct = true; showGui = false; showGui = false; getInButton.gameObject.SetActive(false); CoroutineStartForDCP(); canAct = false; });
         getInCarriageButton.onClick.AddListener(() => { GetInCarriage(); });
         getOutCarriageButton.onClick.AddListener(() => { GetOutCarriage(); });
+        getInCabinButton.onClick.AddListener(() => { GetInCabine(); });
         getOutCabinButton.onClick.AddListener(() => { GetOutCabine(); });
         raycastDirection = new Vector3(0f, 0f, 1f);
     }
@@ -222,6 +223,7 @@ public class RCCEnterExitPlayer : MonoBehaviour {
         {
             Debug.Log("OnTriggerEnter");
             currentCarriage = coll.GetComponentInParent<Train>();
+            getInCabinButton.gameObject.SetActive(true);
         }
 
         if (coll.transform.CompareTag("EnterTrain")) {
@@ -239,6 +241,7 @@ public class RCCEnterExitPlayer : MonoBehaviour {
         if (coll.transform.CompareTag("EnterCabine"))
         {
             MainController.Instance.uiController.enterButtonMode = UIController.EnterButtonMode.none;
+            getInCabinButton.gameObject.SetActive(false);
         }
 
         if (coll.transform.CompareTag("EnterTrain"))

@@ -266,9 +266,10 @@ public class Tutorial : MonoBehaviour
 			return;
 		}
 		gameObject.SetActive (true);
-		// The mission number is used directly as the index into parts, so mission 3 shows
-		// parts[3].
-		lvl = StaticData.CurrentLevel;
+		first_time = StaticData.first_time;
+		// A first run opens with the controls walkthrough in slot 0; otherwise the mission number
+		// is the index into parts, so mission 3 shows parts[3].
+		lvl = first_time ? 0 : StaticData.CurrentLevel;
 		// Each mission starts at its first message; Click moves through the rest.
 		part = 0;
 		// Shows the whole message at once and leaves can_click true, so taps work immediately.
