@@ -55,6 +55,7 @@ public class GameEvents : MonoBehaviour {
                 ReversMission = true;
         }
 
+        money.Money = StaticData.gold;
         station = StartNode.GetStation();
         stoped = true;
         onStation = true;

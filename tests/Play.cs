@@ -19,7 +19,7 @@ public static class Play
     public static void Start()
     {
         Engine.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "subway-tests.prefs");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "subway-tests-" + Environment.ProcessId + ".prefs");
         File.Delete(PlayerPrefs.FilePath);
         StaticData.Loaded = false;
         StaticData.CurrentLine = 1;

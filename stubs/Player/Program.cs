@@ -15,7 +15,20 @@ public static class Program
         Console.WriteLine("Type click NAME, slide NAME VALUE, key KEY, axis NAME VALUE, wait SECONDS, show or quit.");
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
-            Run(line, Console.Out);
+        {
+            try
+            {
+                Run(line, Console.Out);
+            }
+            catch (FormatException e)
+            {
+                Console.WriteLine(e.Message);
+            }
+            catch (ArgumentException e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
         if (!Engine.QuitRequested)
             Application.Quit();
     }
@@ -45,8 +58,11 @@ public static class Program
 
     public static void Run(string line, TextWriter output)
     {
+        // The last word of slide and axis is the value; a name may hold spaces ("Mouse X").
         string[] words = line.Trim().Split(' ', 2);
-        string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
+        string rest = words.Length > 1 ? words[1] : "";
+        int last = rest.LastIndexOf(' ');
+        string[] args = words[0] == "slide" || words[0] == "axis" ? new[] { rest.Substring(0, Math.Max(last, 0)), rest.Substring(last + 1) } : new[] { rest };
         switch (words[0])
         {
             case "click":
@@ -118,7 +134,9 @@ public static class Program
         var main = MainController.Instance;
         if (main != null && main.node != null)
         {
-            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Train: {0:0} km/h on {1}, at {2}", main.kmh, main.node.name, main.player.transform.position));
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Train: {0:0} km/h on {1}, at {2}{3}, lights {4}, camera at {5}", main.kmh, main.node.name,
+                main.player.transform.position, main.player.in_tunnel ? " in the tunnel" : "", main.lights[0].enabled ? "on" : "off", main.cam.transform.parent?.name));
+            output.WriteLine("Sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
             if (main.fpsController.activeSelf)
                 output.WriteLine("Walker at " + main.fpsController.transform.position);
         }
@@ -144,6 +162,8 @@ public static class Program
         var image = t.GetComponent<Image>();
         if (image != null && image.enabled && (image.overrideSprite ?? image.sprite) != null)
             what += " <" + (image.overrideSprite ?? image.sprite).name + ">";
+        if (image != null && image.color.a == 0)
+            what += " (clear)";
         // Plain placeholders with nothing to show are left out.
         if (what != "" || t.childCount > 0)
             output.WriteLine(new string(' ', depth * 2) + t.name + what);
