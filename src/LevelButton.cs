@@ -17,8 +17,10 @@ public class LevelButton : MonoBehaviour
 	/// </summary>
 	public void OnEnable()
 	{
-		// Starts with the mission picture hidden; Open turns it back on only for unlocked
-		// missions.
+		// Starts locked with the mission picture hidden; Open unlocks it and turns the picture
+		// back on only for unlocked missions.
+		block_image.enabled = true;
+		GetComponent<Button> ().interactable = false;
 		transform.GetChild(2).GetComponent<Image>().enabled = false;
 		// Mission ids start at 1 and follow sibling order, so reordering the buttons in the
 		// hierarchy changes which mission each one starts.

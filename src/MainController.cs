@@ -241,7 +241,7 @@ public class MainController : MonoBehaviour {
 
         // Passenger mode drives itself: speed and brake are set from the remaining distance to the
         // station stop point.
-        float dist = Vector3.Distance(player.transform.position, node.GetStation().direct_stop.transform.position);
+        float dist = Vector3.Distance(player.transform.position, node.GetStation().GetStopSign(!revers).transform.position);
 
         if (events.not_stoped_at_station_yet) {
             if (!flag) {
@@ -309,6 +309,7 @@ public class MainController : MonoBehaviour {
 		if (st != null) {
 
             station_now = st;
+            currentGetOutPosition = st.GetExitPoint (!revers);
 			station_now.InitSpots (!revers, (int)StaticData.Upgrades [StaticData.SelectedTrain] [UpgradeType.Capacity].Value);
 
             minmap.AddStation(0, station_now.name);

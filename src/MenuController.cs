@@ -62,6 +62,9 @@ public class MenuController : MonoBehaviour
 	{
 		StaticData.CurrentLine = line_number;
 		StaticData.SetMissions ();
+		// Buttons a shorter line hid come back, so each works out its own state for this line.
+		foreach (LevelButton button in level_buttons)
+			button.gameObject.SetActive (true);
 	}
 
 	/// <summary>

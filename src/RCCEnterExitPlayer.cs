@@ -216,7 +216,8 @@ public class RCCEnterExitPlayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Entering the cab trigger sets the carriage that GetInCabine and the mesh toggles act on.
+    /// Entering the cab trigger sets the carriage that GetInCabine and the mesh toggles act on, and
+    /// shows the get-in-cab button.
     /// </summary>
     void OnTriggerEnter(Collider coll) {        
         if (coll.transform.CompareTag("EnterCabine"))

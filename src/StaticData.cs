@@ -348,7 +348,7 @@ public class StaticData
     }
 
     /// <summary>
-    /// Sets 50 gold and level 1 progress, then saves. Saving creates the gold key, so the next Load
+    /// Sets 50 gold, line 1 and level 1 progress, then saves. Saving creates the gold key, so the next Load
     /// reads stored values instead of resetting again. Trains and their upgrade levels are saved as
     /// they currently are, not reset.
     /// </summary>
@@ -360,7 +360,7 @@ public class StaticData
         LastJapLevel = 1;
         LastRuLevel = 1;
         LastIndLevel = 1;
-        LastRuLevel = 1;
+        LastLine = 1;
         LastGerLevel = 1;
         gold = 50;
         first_time = true;

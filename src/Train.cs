@@ -25,11 +25,13 @@ public class Train : MonoBehaviour {
     }
 
     /// <summary>
-    /// Moves towards the target by speed, faces it and pulls the car behind after the backward point.
+    /// Moves towards the target by speed, faces along the way from where its backward point was,
+    /// so the car trails through curves, and pulls the car behind after the backward point.
     /// </summary>
     public virtual void Move(float speed, Transform target) {
+        Vector3 rear = backward.position;
         transform.position = Vector3.MoveTowards(transform.position, target.position, speed);
-        transform.LookAt(target);
+        transform.rotation = Quaternion.LookRotation(transform.position - rear);
         if (prev != null)
             prev.Move(speed, backward);
     }

@@ -161,8 +161,8 @@ public class UIController : MonoBehaviour
     }
 
     /// <summary>
-    /// true shows the game UI and cabin and hides the menu; false does the opposite. The negation
-    /// is stored so the next Escape flips back.
+    /// true shows the game UI and cabin, hides the menu and resumes the game; false does the
+    /// opposite and pauses it. The negation is stored so the next Escape flips back.
     /// </summary>
     public void Pause(bool state)
     {
@@ -170,5 +170,9 @@ public class UIController : MonoBehaviour
         cabine.SetActive(state);
         pauseMenu.SetActive(!state);
         pause = !state;
+        if (state)
+            MainController.Instance.Resume();
+        else
+            MainController.Instance.Pause();
     }
 }

@@ -136,7 +136,7 @@ public static class Program
         {
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Train: {0:0} km/h on {1}, at {2}{3}, lights {4}, camera at {5}", main.kmh, main.node.name,
                 main.player.transform.position, main.player.in_tunnel ? " in the tunnel" : "", main.lights[0].enabled ? "on" : "off", main.cam.transform.parent?.name));
-            output.WriteLine("Sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
+            output.WriteLine("Sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.volume > 0).Select(a => a.name)));
             if (main.fpsController.activeSelf)
                 output.WriteLine("Walker at " + main.fpsController.transform.position);
         }

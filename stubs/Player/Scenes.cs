@@ -146,7 +146,7 @@ public static class Scenes
         // The head of the train and a chain of cars for each line.
         var head = Obj("Train").AddComponent<MainTrain>();
         head.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 4, 2);
-        head.backward = Obj("Backward", head.transform, true, 0, 0, -1).transform;
+        head.backward = Obj("Backward", head.transform).transform;
         head.heigth = 3;
         head.camera_watch_point = head.transform;
         var rig = Obj("CameraRig", head.transform, true, 0, 6, -25).transform;
@@ -182,7 +182,7 @@ public static class Scenes
         Click("Lights", hud, main.Lights);
         Click("HornButton", hud, () => ui.toot.Play());
         Click("CameraButton", hud, () => main.SwapCamera());
-        Click("Pause", hud, () => { main.Pause(); ui.Pause(false); });
+        Click("Pause", hud, () => ui.Pause(false));
         main.getOutButton = Click("GetOut", hud, null);
         main.getOutButton.gameObject.SetActive(false);
         main.passengerButton = Click("Passenger", hud, null);
@@ -216,7 +216,7 @@ public static class Scenes
         // Screens.
         var pause = ui.pauseMenu.transform;
         ui.pauseMissionText = Label("PauseMission", pause);
-        Click("Resume", pause, () => { main.Resume(); ui.Pause(true); });
+        Click("Resume", pause, () => ui.Pause(true));
         Click("Restart", pause, main.Restart);
         Click("Menu", pause, main.Menu);
         main.win_screen = Obj("WinScreen", canvas, false);

@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The mission rules of GameEvents, played on line 1: wins, losses, penalties, free ride and the
+/// skip offer after losses in a row.
+/// </summary>
+public class RulesTests
+{
+    static MainController Main => Play.Main;
+
+    static void DriveUntil(Func<bool> done, float seconds = 200)
+    {
+        for (int frame = 0; !done() && frame < seconds * 50; frame++)
+            Play.Run("wait 0.02");
+        Assert.True(done());
+    }
+
+    static void Briefing()
+    {
+        while (Main.tutor.gameObject.activeSelf)
+            Play.Run("click Next");
+    }
+
+    static float ToSign(Station station) =>
+        Vector3.Distance(Main.player.transform.position, station.GetStopSign(!Main.revers).transform.position);
+
+    [Fact]
+    public void StoppingAtTheFinishWinsRewardAndProgress()
+    {
+        Play.Game(1, 2);
+        StaticData.LastUsLevel = 2;  // mission 2 unlocked, as the menu asks to play it
+        int gold = StaticData.gold;
+        Play.DriveToStop(Play.NextStation());
+        Assert.True(Main.win_screen.activeSelf);
+        Assert.False(Main.lose_screen.activeSelf);
+        Assert.Equal("70", Main.win_reward.text);
+        Assert.Equal(gold + 70, StaticData.gold);
+        Assert.Equal(3, StaticData.LastUsLevel);
+        Assert.Equal(gold + 70, PlayerPrefs.GetInt("gold"));
+        Assert.Equal(3, PlayerPrefs.GetInt("usLevel"));
+    }
+
+    [Fact]
+    public void JustReachMissionWinsOnEnteringTheFinish()
+    {
+        Play.Game(1, 1);
+        Play.Run("slide Speed 0.6");
+        DriveUntil(() => Main.win_screen.activeSelf);
+        Assert.Equal("Buhre Avenue", Main.node.name);
+        Assert.True(Main.kmh > 30);
+        Assert.Equal(2, StaticData.LastUsLevel);
+    }
+
+    [Fact]
+    public void TimeLimitRunsOutIntoALoss()
+    {
+        Play.Game(1, 3);
+        Play.Run("wait 119");
+        Assert.False(Main.lose_screen.activeSelf);
+        Play.Run("wait 2");
+        Assert.True(Main.lose_screen.activeSelf);
+        Assert.Equal("Time is up!", Main.lose_text.text);
+        Assert.False(Main.win_screen.activeSelf);
+    }
+
+    /// <summary>
+    /// Mission 6 asks for 70 km/h on the way: stopping at the finish after 54 km/h loses, after
+    /// 72 km/h wins.
+    /// </summary>
+    [Fact]
+    public void MaxSpeedChallengeWinsOnlyAboveItsSpeed()
+    {
+        Play.Game(1, 6);
+        Play.DriveToStop(Play.NextStation());
+        Assert.True(Main.lose_screen.activeSelf);
+        Assert.Contains("70 km/h", Main.lose_text.text);
+
+        Play.Game(1, 6);
+        Play.Run("slide Speed 1");
+        DriveUntil(() => Main.kmh > 72);
+        Play.DriveToStop(Play.NextStation());
+        Assert.True(Main.win_screen.activeSelf);
+        Assert.False(Main.lose_screen.activeSelf);
+    }
+
+    /// <summary>
+    /// Mission 4 (Pelham Bay Park to Middletown Road) may not skip Buhre Avenue: a stop there and
+    /// on is fine, driving through loses. Passing the finish's sign loses on any mission.
+    /// </summary>
+    [Fact]
+    public void PassingAStopSignLosesUnlessStationsCanBeIgnored()
+    {
+        Play.Game(1, 4);
+        Play.DriveToStop(Play.NextStation());
+        Play.DriveToStop(Play.NextStation());
+        Assert.Equal("Middletown Road", Main.node.name);
+        Assert.True(Main.win_screen.activeSelf);
+
+        Play.Game(1, 4);
+        Play.Run("slide Speed 0.6");
+        DriveUntil(() => Main.lose_screen.activeSelf);
+        Assert.Equal("You did not stop at Buhre Avenue!", Main.lose_text.text);
+
+        Play.Game(1, 2);
+        Play.Run("slide Speed 0.6");
+        DriveUntil(() => Main.lose_screen.activeSelf);
+        Assert.Equal("You passed the stop at Buhre Avenue!", Main.lose_text.text);
+        Assert.False(Main.win_screen.activeSelf);
+    }
+
+    /// <summary>
+    /// Standing 30 units short of the window: one penalty of 10, however long the train stands;
+    /// the proper stop after it wins 70 - 10.
+    /// </summary>
+    [Fact]
+    public void MissedStopIsPenalisedOnceOffTheReward()
+    {
+        Play.Game(1, 2);
+        Station finish = Play.NextStation();
+        Play.DriveToStop(finish, 30);
+        Assert.True(Main.events.penalty.gameObject.activeSelf);
+        Assert.Equal("Missed stop", Main.events.penalty.type_label.text);
+        Assert.Equal("10", Main.events.penalty.value_label.text);
+        Play.Run("wait 1");
+        Assert.Equal(60, Main.events.Mission.reward);
+
+        Play.Run("slide Brake 0", "slide Speed 0.1");
+        DriveUntil(() => ToSign(finish) < 3);
+        Play.Run("slide Speed 0", "slide Brake 1", "wait 1");
+        Assert.True(Main.win_screen.activeSelf);
+        Assert.Equal("60", Main.win_reward.text);
+    }
+
+    /// <summary>
+    /// Free ride passes Buhre Avenue and Middletown Road and stops at Westchester Yard: no end.
+    /// </summary>
+    [Fact]
+    public void FreeRideNeverEnds()
+    {
+        Play.Game(1, 0);
+        Play.DriveToStop(Main.subway.GetComponentsInChildren<Station>(true).First(s => s.name == "Westchester Yard"));
+        Assert.True(Main.stop_on_station);
+        Assert.Equal("Westchester Yard", Main.node.name);
+        Assert.False(Main.win_screen.activeSelf || Main.lose_screen.activeSelf);
+    }
+
+    /// <summary>
+    /// The fifth loss in a row of one mission offers the skip, which starts the next mission.
+    /// </summary>
+    [Fact]
+    public void LossesInARowOfferTheSkip()
+    {
+        Play.Game(1, 3);
+        for (int loss = 1; loss <= 5; loss++)
+        {
+            if (loss > 1)
+            {
+                Play.Run("click Restart");
+                Briefing();
+            }
+            Play.Run("wait 121");
+            Assert.True(Main.lose_screen.activeSelf);
+            Assert.Equal(loss == 5, Main.skip_screen.activeSelf);
+        }
+        Play.Run("click SkipLevel");
+        Briefing();
+        Assert.Equal(4, StaticData.CurrentLevel);
+        Assert.Equal("Middletown Road", Main.events.Mission.station_finish);
+        Assert.False(Main.lose_screen.activeSelf || Main.skip_screen.activeSelf);
+    }
+}
