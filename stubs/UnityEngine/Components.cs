@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         float m_Length;
         public AudioClip(string name, float length) { this.name = name; m_Length = length; }
-        public static AudioClip Create(string name, float length) => new AudioClip(name, length);
         /// <summary>Seconds.</summary>
         public float length => m_Length;
     }
@@ -80,10 +79,7 @@ namespace UnityEngine
         public float speed { get => m_Speed; set => m_Speed = value; }
 
         public void SetTrigger(string name) => triggers.Add(name);
-        /// <summary>Whether SetTrigger(name) was called.</summary>
-        public bool IsSet(string name) => triggers.Contains(name);
         public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
     public class Material : Object
@@ -91,15 +87,12 @@ namespace UnityEngine
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         public Material() { }
         public void SetColor(string name, Color color) => m_Colors[name] = color;
-        public Color GetColor(string name) => m_Colors.TryGetValue(name, out Color c) ? c : Color.white;
     }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] Material m_Material;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public Material material { get => m_Material; set => m_Material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -136,7 +129,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum CursorLockMode { None, Locked, Confined }

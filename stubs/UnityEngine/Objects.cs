@@ -45,7 +45,6 @@ namespace UnityEngine
         /// <summary>Destroyed at the end of the current frame (at once when called outside a frame).</summary>
         public static void Destroy(Object obj) => Engine.Destroy(obj, false);
         public static void DestroyObject(Object obj) => Engine.Destroy(obj, false);
-        public static void DestroyImmediate(Object obj) => Engine.Destroy(obj, true);
 
         public static void DontDestroyOnLoad(Object target)
         {

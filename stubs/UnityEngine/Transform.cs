@@ -32,31 +32,17 @@ namespace UnityEngine
             return 0;
         }
 
-        public bool IsChildOf(Transform other)
+        /// <summary>The child of that name.</summary>
+        public Transform Find(string name)
         {
-            for (Transform t = this; t != null; t = t.m_Parent) if (t == other) return true;
-            return false;
-        }
-
-        /// <summary>A child by name, or a path of names separated by '/'.</summary>
-        public Transform Find(string path)
-        {
-            Transform cur = this;
-            foreach (string part in path.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in cur.m_Children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                cur = next;
-            }
-            return cur;
+            foreach (Transform c in m_Children) if (c.name == name) return c;
+            return null;
         }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (ReferenceEquals(parent, m_Parent)) return;
-            if (parent != null && parent.IsChildOf(this)) { Debug.LogError("SetParent: the new parent is a child of " + name); return; }
             SetParentRaw(parent, worldPositionStays);
             Engine.Refresh(gameObject);
         }
