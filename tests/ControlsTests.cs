@@ -46,9 +46,9 @@ public class ControlsTests
         Play.Game(1, 0);
         bool closed = false;
         Play.Main.snd_controller.CloseDoors(() => closed = true);
-        Play.Frames(70);
+        Play.Run("wait 1.4");
         Assert.False(closed);
-        Play.Frames(10);
+        Play.Run("wait 0.2");
         Assert.True(closed);
     }
 

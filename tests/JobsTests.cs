@@ -14,13 +14,6 @@ public class JobsTests
     static RCCEnterExitPlayer Walker => Main.fpsController.GetComponent<RCCEnterExitPlayer>();
     static Vector3 TrainAt => Main.player.transform.position;
 
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds / 0.02f && !done(); i++)
-            Play.Run("wait 0.02");
-        Assert.True(done());
-    }
-
     [Fact]
     public void DrivingFollowsTheLeversAndKeys()
     {
@@ -99,7 +92,7 @@ public class JobsTests
         Assert.Same(Main.camera_positions[2], Main.cam.transform.parent);
 
         // The tunnel's trigger takes the camera off the side view; Tab does nothing inside.
-        RunUntil(() => Main.player.in_tunnel, 30);
+        Play.Until(() => Main.player.in_tunnel, 30);
         Assert.Same(Main.transform, Main.cam.transform.parent);
         Play.Run("key Tab");
         Assert.Same(Main.transform, Main.cam.transform.parent);
@@ -127,7 +120,7 @@ public class JobsTests
         if (back)
         {
             Play.Run("key W");
-            RunUntil(() => Main.revers, 200);
+            Play.Until(() => Main.revers, 200);
         }
         Play.DriveToStop(Play.NextStation());
         Play.Run("key Space", "key C", "wait 0.1", "key C");
@@ -151,7 +144,7 @@ public class JobsTests
         Assert.Equal(100, StaticData.gold);
         Assert.True(Main.isPassenger);
         Station next = Play.NextStation();
-        RunUntil(() => Main.node.GetStation() == next && Main.stop_on_station, 60);
+        Play.Until(() => Main.node.GetStation() == next && Main.stop_on_station, 60);
     }
 
     [Fact]
@@ -161,7 +154,7 @@ public class JobsTests
         StaticData.gold = 400;
         Play.Run("key R", "click Ride");
         Station next = Play.NextStation();
-        RunUntil(() => Main.node.GetStation() == next && Main.stop_on_station, 60);
+        Play.Until(() => Main.node.GetStation() == next && Main.stop_on_station, 60);
     }
 
     [Fact]
@@ -214,9 +207,9 @@ public class JobsTests
     {
         Play.Game(1, 0);
         Play.Run("key W");
-        RunUntil(() => Main.node.type == NodeType.Tunnel, 10);
+        Play.Until(() => Main.node.type == NodeType.Tunnel, 10);
         Assert.Null(Main.some_train.transform.parent);
-        RunUntil(() => Main.node.data.log.Contains("some_train_enable"), 30);
+        Play.Until(() => Main.node.data.log.Contains("some_train_enable"), 30);
         Assert.Same(Main.node.transform, Main.some_train.transform.parent);
         float z = Main.some_train.transform.localPosition.z;
         Play.Run("wait 1");

@@ -13,16 +13,6 @@ public class LineTests
     static MainController Main => Play.Main;
 
     /// <summary>
-    /// Runs frames until the condition holds (at most the given game seconds).
-    /// </summary>
-    static void DriveUntil(Func<bool> done, float seconds = 200)
-    {
-        for (int frame = 0; !done() && frame < seconds * 50; frame++)
-            Play.Run("wait 0.02");
-        Assert.True(done());
-    }
-
-    /// <summary>
     /// Full speed to the far end of line 1, round its end loop and back on the straight: every car
     /// stands at the coupling point of the car ahead and faces the same way.
     /// </summary>
@@ -31,7 +21,7 @@ public class LineTests
     {
         Play.Game(1, 0);
         Play.Run("slide Speed 1");
-        DriveUntil(() => Main.revers && Main.node.name == "Whitlock Avenue");
+        Play.Until(() => Main.revers && Main.node.name == "Whitlock Avenue");
         Train ahead = Main.player;
         for (Train car = ahead.prev; car != null; ahead = car, car = car.prev)
         {
@@ -93,7 +83,7 @@ public class LineTests
         var entered = new List<string> { Main.node.name + " " + Main.revers };
         SubwayNode last = Main.node;
         Play.Run("slide Speed 1");
-        DriveUntil(() =>
+        Play.Until(() =>
         {
             if (Main.node != last)
             {

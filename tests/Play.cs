@@ -44,7 +44,7 @@ public static class Play
         StaticData.CurrentLevel = level;
         Engine.LoadScene("Game");
         Run("wait 0.02");
-        while (!first_time && Main.tutor.gameObject.activeSelf)
+        for (int click = 0; click < 20 && !first_time && Main.tutor.gameObject.activeSelf; click++)
             Run("click Next");
     }
 
@@ -60,10 +60,15 @@ public static class Play
         return output.ToString();
     }
 
-    public static void Frames(int count)
+    /// <summary>
+    /// Runs frames until the condition holds, failing after the given game seconds: a run that
+    /// ends on the way pauses the game.
+    /// </summary>
+    public static void Until(Func<bool> done, float seconds = 200)
     {
-        for (int i = 0; i < count; i++)
+        for (int frame = 0; !done() && frame < seconds * 50; frame++)
             Run("wait 0.02");
+        Assert.True(done());
     }
 
     /// <summary>
@@ -85,11 +90,9 @@ public static class Play
     {
         Vector3 sign = station.GetStopSign(!Main.revers).transform.position;
         Run("slide Brake 0", "slide Speed 0.6");
-        while (Vector3.Distance(Main.player.transform.position, sign) > 44 + short_of || Main.node != station.GetComponent<SubwayNode>())
-            Run("wait 0.02");
+        Until(() => Main.node == station.GetComponent<SubwayNode>() && Vector3.Distance(Main.player.transform.position, sign) <= 44 + short_of);
         Run("slide Speed 0", "slide Brake 1");
-        while (Main.kmh > 0)
-            Run("wait 0.02");
+        Until(() => Main.kmh == 0, 5);
         Run("wait 0.1");
     }
 }

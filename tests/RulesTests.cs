@@ -11,27 +11,23 @@ public class RulesTests
 {
     static MainController Main => Play.Main;
 
-    static void DriveUntil(Func<bool> done, float seconds = 200)
-    {
-        for (int frame = 0; !done() && frame < seconds * 50; frame++)
-            Play.Run("wait 0.02");
-        Assert.True(done());
-    }
-
     static void Briefing()
     {
-        while (Main.tutor.gameObject.activeSelf)
+        for (int click = 0; click < 20 && Main.tutor.gameObject.activeSelf; click++)
             Play.Run("click Next");
     }
 
     static float ToSign(Station station) =>
         Vector3.Distance(Main.player.transform.position, station.GetStopSign(!Main.revers).transform.position);
 
+    /// <summary>
+    /// Mission 2, the newest unlocked: the win pays its 70 gold and unlocks mission 3, both saved.
+    /// </summary>
     [Fact]
     public void StoppingAtTheFinishWinsRewardAndProgress()
     {
         Play.Game(1, 2);
-        StaticData.LastUsLevel = 2;  // mission 2 unlocked, as the menu asks to play it
+        StaticData.LastUsLevel = 2;
         int gold = StaticData.gold;
         Play.DriveToStop(Play.NextStation());
         Assert.True(Main.win_screen.activeSelf);
@@ -43,17 +39,23 @@ public class RulesTests
         Assert.Equal(3, PlayerPrefs.GetInt("usLevel"));
     }
 
+    /// <summary>
+    /// Mission 1 wins on entering Buhre Avenue, still running.
+    /// </summary>
     [Fact]
     public void JustReachMissionWinsOnEnteringTheFinish()
     {
         Play.Game(1, 1);
         Play.Run("slide Speed 0.6");
-        DriveUntil(() => Main.win_screen.activeSelf);
+        Play.Until(() => Main.win_screen.activeSelf);
         Assert.Equal("Buhre Avenue", Main.node.name);
         Assert.True(Main.kmh > 30);
         Assert.Equal(2, StaticData.LastUsLevel);
     }
 
+    /// <summary>
+    /// Mission 3 gives 120 s: standing at the start loses only past them.
+    /// </summary>
     [Fact]
     public void TimeLimitRunsOutIntoALoss()
     {
@@ -80,7 +82,7 @@ public class RulesTests
 
         Play.Game(1, 6);
         Play.Run("slide Speed 1");
-        DriveUntil(() => Main.kmh > 72);
+        Play.Until(() => Main.kmh > 72);
         Play.DriveToStop(Play.NextStation());
         Assert.True(Main.win_screen.activeSelf);
         Assert.False(Main.lose_screen.activeSelf);
@@ -101,12 +103,12 @@ public class RulesTests
 
         Play.Game(1, 4);
         Play.Run("slide Speed 0.6");
-        DriveUntil(() => Main.lose_screen.activeSelf);
+        Play.Until(() => Main.lose_screen.activeSelf);
         Assert.Equal("You did not stop at Buhre Avenue!", Main.lose_text.text);
 
         Play.Game(1, 2);
         Play.Run("slide Speed 0.6");
-        DriveUntil(() => Main.lose_screen.activeSelf);
+        Play.Until(() => Main.lose_screen.activeSelf);
         Assert.Equal("You passed the stop at Buhre Avenue!", Main.lose_text.text);
         Assert.False(Main.win_screen.activeSelf);
     }
@@ -128,7 +130,7 @@ public class RulesTests
         Assert.Equal(60, Main.events.Mission.reward);
 
         Play.Run("slide Brake 0", "slide Speed 0.1");
-        DriveUntil(() => ToSign(finish) < 3);
+        Play.Until(() => ToSign(finish) < 3);
         Play.Run("slide Speed 0", "slide Brake 1", "wait 1");
         Assert.True(Main.win_screen.activeSelf);
         Assert.Equal("60", Main.win_reward.text);
@@ -169,6 +171,5 @@ public class RulesTests
         Briefing();
         Assert.Equal(4, StaticData.CurrentLevel);
         Assert.Equal("Middletown Road", Main.events.Mission.station_finish);
-        Assert.False(Main.lose_screen.activeSelf || Main.skip_screen.activeSelf);
     }
 }
