@@ -71,9 +71,9 @@ public static class Program
                 while (target != null && target.GetComponent<Button>() == null && target.GetComponent<ICanvasRaycastFilter>() is ICanvasRaycastFilter filter && !filter.IsRaycastLocationValid(Vector2.zero, null))
                     target = target.transform.parent.gameObject;
                 var button = target == null ? null : target.GetComponent<Button>();
-                if (button == null || !button.interactable)
-                    output.WriteLine(target == null ? "" : args[0] + " can't be clicked.");
-                else
+                if (target != null && (button == null || !button.interactable))
+                    output.WriteLine(args[0] + " can't be clicked.");
+                else if (button != null)
                     button.onClick.Invoke();
                 Frame();
                 break;

@@ -131,16 +131,14 @@ public static class Scenes
         main.spd_plus_delta = new AnimationCurve(new Keyframe(0, 0.3f), new Keyframe(1, 0.1f));
         main.spd_minus_delta = new AnimationCurve(new Keyframe(0, 0.1f), new Keyframe(1, 0.1f));
         main.brake_forece_multipler = 0.1f;
-        main.URL = "https://example.com/free-games";
         main.generator = Obj("Generator").AddComponent<SubwayGenerator>();
         main.generator.station_prefab = StationPrefab();
         main.generator.tunnel_prefab = TunnelPrefab();
         main.generator.finish_prefab = FinishPrefab();
 
-        // Camera, lights, the oncoming train.
+        // Camera and the oncoming train.
         main.cam = Obj("Camera").AddComponent<Camera>();
         main.cam.gameObject.AddComponent<AudioListener>();
-        main.global_light = Obj("GlobalLight").AddComponent<Light>();
         main.some_train = Obj("OncomingTrain");
 
         // The head of the train and a chain of cars for each line.
@@ -148,7 +146,6 @@ public static class Scenes
         head.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 4, 2);
         head.backward = Obj("Backward", head.transform).transform;
         head.heigth = 3;
-        head.camera_watch_point = head.transform;
         var rig = Obj("CameraRig", head.transform, true, 0, 6, -25).transform;
         main.camera_positions = new List<Transform> { Obj("ChaseSpot", rig).transform, Obj("CabSpot", head.transform).transform, Obj("SideSpot", head.transform, true, 6, 3, -10).transform };
         main.lights = new[] { Obj("HeadLight", head.transform).AddComponent<Light>() };
@@ -162,7 +159,6 @@ public static class Scenes
         main.uiController = ui;
         ui.mainUI = Obj("MainUI", canvas);
         ui.cabine = Obj("Cabine", canvas);
-        main.cabine = ui.cabine.AddComponent<Image>();
         ui.pauseMenu = Obj("PauseMenu", canvas, false);
         ui.toot = Sound("Horn", ui.transform, 1.5f);
         var hud = ui.mainUI.transform;
@@ -215,7 +211,6 @@ public static class Scenes
 
         // Screens.
         var pause = ui.pauseMenu.transform;
-        ui.pauseMissionText = Label("PauseMission", pause);
         Click("Resume", pause, () => ui.Pause(true));
         Click("Restart", pause, main.Restart);
         Click("Menu", pause, main.Menu);
@@ -230,7 +225,6 @@ public static class Scenes
         Click("Menu", main.lose_screen.transform, main.Menu);
         main.skip_screen = Obj("SkipScreen", canvas, false);
         Click("SkipLevel", main.skip_screen.transform, main.SkipLevel);
-        main.new_line_screen = Obj("NewLineScreen", canvas, false);
         main.loading_screen = Obj("Loading", canvas, false);
         main.tutor = Obj("Tutorial", canvas, false).AddComponent<Tutorial>();
         main.tutor.missionLabel = Label("MissionLabel", main.tutor.transform);
