@@ -17,8 +17,7 @@ public class ControlsTests
         Play.Run("slide Speed 0.6", "wait 1", "click Direction");
         Assert.Equal("Forward", Find("Direction").GetComponentInChildren<Text>().text);
         Play.Run("slide Speed 0", "slide Brake 1");
-        while (Play.Main.kmh > 0)
-            Play.Run("wait 0.02");
+        Play.Until(() => Play.Main.kmh == 0, 5);
         Play.Run("click Direction", "slide Brake 0", "slide Speed 0.6", "wait 8");
         Assert.Equal("Reverse", Find("Direction").GetComponentInChildren<Text>().text);
         // A third of the 0.6 target, give or take one acceleration step.
@@ -61,8 +60,7 @@ public class ControlsTests
     {
         Play.Game(1, 1);
         Play.Run("slide Speed 0.6");
-        while (!Play.Main.win_screen.activeSelf)
-            Play.Run("wait 0.1");
+        Play.Until(() => Play.Main.win_screen.activeSelf);
         Assert.NotNull(Find("RateWindow"));
         Play.Run("click Star3");
         Assert.Equal(1, Find("Star3").GetComponent<Image>().color.a);
@@ -81,9 +79,7 @@ public class ControlsTests
         Assert.Equal("https://example.com/rate", Application.lastURL);
         Assert.Equal(1, PlayerPrefs.GetInt("RateUs"));
         StaticData.CurrentLevel = 2;
-        Play.Run("click Resume", "click NextLevel");
-        while (Play.Main.tutor.gameObject.activeSelf)
-            Play.Run("click Next");
+        Play.Run("click Resume", "click NextLevel", "click Next");
         Play.DriveToStop(Play.NextStation());
         Assert.True(Play.Main.win_screen.activeSelf);
         Assert.Null(Find("RateWindow"));
