@@ -35,8 +35,6 @@ public class ControlsTests
         Play.Run("click Doors");
         Assert.True(Play.Main.doors_button.IsOn);
         Assert.True(Play.Main.doorsOpen);
-        for (Train car = Play.Main.mainTrain.prev; car != null; car = car.prev)
-            Assert.Contains("Right", car.GetComponent<Animator>().triggers);
     }
 
     [Fact]

@@ -20,11 +20,7 @@ public static class Program
             {
                 Run(line, Console.Out);
             }
-            catch (FormatException e)
-            {
-                Console.WriteLine(e.Message);
-            }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
             {
                 Console.WriteLine(e.Message);
             }

@@ -23,10 +23,8 @@ public static class Scenes
     {
         var canvas = Obj("Canvas").transform;
         var menu = Obj("MenuController").AddComponent<MenuController>();
-        var gold = new List<Text>();
-
         menu.Mode = Obj("Mode", canvas);
-        gold.Add(Label("Gold", menu.Mode.transform));
+        menu.goldObjects = new[] { Label("Gold", menu.Mode.transform) };
         menu.Line = Obj("Line", canvas, false);
         menu.Level = Obj("Level", canvas, false);
         menu.Upgrades = Obj("Upgrades", canvas, false);
@@ -96,7 +94,6 @@ public static class Scenes
         // The loading screen carries the map over into the Game scene.
         var loader = menu.Loading.AddComponent<LevelLoader>();
         loader.Map = Obj("Map");
-        menu.goldObjects = gold.ToArray();
     }
 
     static void LineButton(Transform parent, string name, int id, bool free_ride, Action click)

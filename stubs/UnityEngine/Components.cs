@@ -28,7 +28,6 @@ namespace UnityEngine
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public float time { get => m_Time; set => m_Time = value; }
         public bool isPlaying => m_IsPlaying;
 
         public void Play()
@@ -97,7 +96,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
     public class Camera : Behaviour
     {
@@ -131,7 +130,7 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -152,12 +151,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Reads &lt;program folder&gt;/Resources/&lt;path&gt;.txt as a TextAsset; null when missing or for other asset types.</summary>
-        public static T Load<T>(string path) where T : Object
-        {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-            if (!typeof(T).IsAssignableFrom(typeof(TextAsset)) || !File.Exists(file)) return null;
-            return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-        }
+        /// <summary>Reads &lt;program folder&gt;/Resources/&lt;path&gt;.txt as a TextAsset, the one kind of asset the game loads.</summary>
+        public static T Load<T>(string path) where T : Object =>
+            (T)(Object)new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt"))) { name = path };
     }
 }

@@ -224,13 +224,8 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go: DestroyTrees(new List<GameObject> { go }, true); break;
-                case Transform t: Debug.LogError("Destroying the transform component is not allowed: " + t.name); break;
                 case Component c:
-                    if (c is MonoBehaviour mb)
-                    {
-                        if (mb.m_EnableSent) { mb.m_EnableSent = false; Send(mb, "OnDisable"); }
-                        if (mb.m_AwakeSent) Send(mb, "OnDestroy");
-                    }
+                    if (c is MonoBehaviour mb && mb.m_EnableSent) { mb.m_EnableSent = false; Send(mb, "OnDisable"); }
                     (c as AudioSource)?.Stop();
                     c.m_GameObject.m_Components.Remove(c);
                     c.m_Destroyed = true;
@@ -245,12 +240,8 @@ namespace UnityEngine
             foreach (GameObject r in roots) if (!r.m_Destroyed) CollectTree(r, comps);
             comps.Sort((a, b) => a.m_Id.CompareTo(b.m_Id));
             if (messages)
-            {
                 foreach (Component c in comps)
                     if (c is MonoBehaviour mb && mb.m_EnableSent) { mb.m_EnableSent = false; Send(mb, "OnDisable"); }
-                foreach (Component c in comps)
-                    if (c is MonoBehaviour mb && mb.m_AwakeSent && !mb.m_Destroyed) Send(mb, "OnDestroy");
-            }
             foreach (GameObject r in roots)
             {
                 if (r.m_Destroyed) continue;
@@ -316,7 +307,6 @@ namespace UnityEngine
                     case IEnumerator nested: co.m_Stack.Push(nested); continue;
                     case WaitForSeconds w: co.m_Kind = Coroutine.Wait.Seconds; co.m_Until = Time.s_Time + w.m_Seconds; break;
                     case WaitForFixedUpdate _: co.m_Kind = Coroutine.Wait.Fixed; co.m_Fixed = fixedCount; break;
-                    case Coroutine other: co.m_Kind = Coroutine.Wait.Other; co.m_Other = other; break;
                 }
                 return;
             }
@@ -334,7 +324,6 @@ namespace UnityEngine
                 {
                     case Coroutine.Wait.Frame: ready = Time.frameCount > co.m_Frame; break;
                     case Coroutine.Wait.Seconds: ready = Time.frameCount > co.m_Frame && Time.s_Time + 1e-6 >= co.m_Until; break;
-                    case Coroutine.Wait.Other: ready = co.m_Other.m_Done; break;
                     default: ready = false; break;
                 }
                 if (ready) Step(co);
@@ -350,23 +339,20 @@ namespace UnityEngine
         /// <summary>Game seconds of the current frame: 0.02 times timeScale.</summary>
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        /// <summary>Game time since the start.</summary>
-        public static float time => (float)s_Time;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 
     public class YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, Fixed, Other }
+        internal enum Wait { Frame, Seconds, Fixed }
         internal MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal Wait m_Kind;
         internal int m_Frame, m_Fixed;
         internal double m_Until;
-        internal Coroutine m_Other;
         internal Coroutine() { }
     }
 

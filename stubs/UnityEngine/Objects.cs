@@ -28,19 +28,9 @@ namespace UnityEngine
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => m_Id;
 
-        internal Object CloneAsset()
-        {
-            var o = (Object)MemberwiseClone();
-            o.m_Id = ++Engine.nextId;
-            o.name = name + "(Clone)";
-            return o;
-        }
-
         #region Instantiate, Destroy, Find
         /// <summary>A clone at the original's world pose, at the scene root.</summary>
-        public static T Instantiate<T>(T original) where T : Object => Serializer.Instantiate(original, null);
-        /// <summary>A clone under parent, with the original's local pose.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Serializer.Instantiate(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => Serializer.Instantiate(original);
 
         /// <summary>Destroyed at the end of the current frame (at once when called outside a frame).</summary>
         public static void Destroy(Object obj) => Engine.Destroy(obj, false);
@@ -76,16 +66,11 @@ namespace UnityEngine
         internal bool m_Active = true, m_DontDestroy, m_Prefab;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
             Engine.gameObjects.Add(this);
             m_Transform = (Transform)AddRaw(typeof(Transform));
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform => m_Transform;
@@ -243,16 +228,8 @@ namespace UnityEngine
         internal bool m_AwakeSent, m_EnableSent, m_StartSent;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == methodName && typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == (value == null ? 0 : 1))
-                        return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-            return null;
-        }
+        public Coroutine StartCoroutine(string methodName) =>
+            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
         public static void print(object message) => Debug.Log(message);
@@ -335,11 +312,9 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static T Instantiate<T>(T original, Transform parent) where T : Object
+        internal static T Instantiate<T>(T original) where T : Object
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src is null) return (T)original.CloneAsset();
+            GameObject src = original as GameObject ?? (original as Component).gameObject;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(src, map);
@@ -348,9 +323,8 @@ namespace UnityEngine
                     CopyFields(c, pair.Value, map, 0);
             root.name = src.name + "(Clone)";
 
-            Transform st = src.transform, rt = root.transform;
-            if (parent != null) rt.SetParentRaw(parent, false);
-            else { rt.m_LocalPosition = st.position; rt.m_LocalRotation = st.rotation; }
+            root.transform.m_LocalPosition = src.transform.position;
+            root.transform.m_LocalRotation = src.transform.rotation;
             Engine.Refresh(root);
             return (T)map[original];
         }

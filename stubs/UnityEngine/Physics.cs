@@ -27,7 +27,6 @@ namespace UnityEngine
                 c = t.TransformPoint(m_Center),
                 u = new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward },
                 e = new[] { Math.Abs(s.x) / 2f, Math.Abs(s.y) / 2f, Math.Abs(s.z) / 2f },
-                r = s.magnitude / 2f,
             };
         }
     }
@@ -38,12 +37,8 @@ namespace UnityEngine
         public Vector3 size { get => m_Size; set => m_Size = value; }
     }
 
-    /// <summary>Stands for its mesh with a box of the given size.</summary>
-    public class MeshCollider : Collider
-    {
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 size { get => m_Size; set => m_Size = value; }
-    }
+    /// <summary>Stands for its mesh with a unit box.</summary>
+    public class MeshCollider : Collider { }
 
     /// <summary>Oriented box: center, unit axes, half extents.</summary>
     internal struct Box
@@ -51,15 +46,12 @@ namespace UnityEngine
         public Vector3 c;
         public Vector3[] u;
         public float[] e;
-        public float r;     // bounding sphere radius
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics
@@ -95,7 +87,7 @@ namespace UnityEngine
                 }
                 if (miss || inside || tmin < 0f || tmin > maxDistance || tmin >= best) continue;
                 best = tmin;
-                hitInfo = new RaycastHit { collider = col, distance = tmin, point = origin + dir * tmin };
+                hitInfo = new RaycastHit { collider = col };
             }
             return hitInfo.collider != null;
         }
@@ -121,8 +113,7 @@ namespace UnityEngine
                 {
                     Collider a = cols[i], b = cols[j];
                     if (!(a.isTrigger || b.isTrigger) || ReferenceEquals(a.m_GameObject, b.m_GameObject)) continue;
-                    float reach = boxes[i].r + boxes[j].r;
-                    if ((boxes[i].c - boxes[j].c).sqrMagnitude > reach * reach || !Overlap(boxes[i], boxes[j])) continue;
+                    if (!Overlap(boxes[i], boxes[j])) continue;
                     now.Add((a, b));
                     if (!s_Touching.Contains((a, b))) entered.Add((a, b));
                 }

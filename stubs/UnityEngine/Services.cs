@@ -7,13 +7,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-    }
+    /// <summary>The keys the game reads.</summary>
+    public enum KeyCode { Tab, Escape, Space, C, E, F, R, S, W }
 
     /// <summary>Fed by the player: keys are down for one frame, axes keep their value until changed.</summary>
     public static class Input
@@ -31,8 +26,9 @@ namespace UnityEngine
         internal static void Clear() { s_Down.Clear(); s_Axes.Clear(); }
     }
 
-    /// <summary>Kept in memory and in the file FilePath (one "type TAB key TAB value" line per key),
-    /// read on first use, written by Save and by Application.Quit.</summary>
+    /// <summary>Kept in memory and in the file FilePath (one "type TAB key TAB value" line per key;
+    /// the game's keys and values hold no tabs or line breaks), read on first use, written by Save
+    /// and by Application.Quit.</summary>
     public static class PlayerPrefs
     {
         static string s_Path = "PlayerPrefs.prefs";
@@ -50,14 +46,14 @@ namespace UnityEngine
                     foreach (string line in File.ReadAllLines(s_Path))
                     {
                         string[] p = line.Split('\t');
-                        if (p.Length == 3 && p[0].Length == 1) s_Data[Unescape(p[1])] = (p[0][0], Unescape(p[2]));
+                        s_Data[p[1]] = (p[0][0], p[2]);
                     }
                 return s_Data;
             }
         }
 
         public static int GetInt(string key, int defaultValue = 0) =>
-            Data.TryGetValue(key, out var e) && e.type == 'i' && int.TryParse(e.value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
+            Data.TryGetValue(key, out var e) && e.type == 'i' ? int.Parse(e.value, CultureInfo.InvariantCulture) : defaultValue;
         public static void SetInt(string key, int value) => Data[key] = ('i', value.ToString(CultureInfo.InvariantCulture));
         public static string GetString(string key, string defaultValue = "") =>
             Data.TryGetValue(key, out var e) && e.type == 's' ? e.value : defaultValue;
@@ -68,27 +64,12 @@ namespace UnityEngine
         public static void Save()
         {
             var sb = new StringBuilder();
-            foreach (var pair in Data) sb.Append(pair.Value.type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value.value)).Append('\n');
-            string dir = Path.GetDirectoryName(Path.GetFullPath(s_Path));
-            Directory.CreateDirectory(dir);
+            foreach (var pair in Data) sb.Append(pair.Value.type).Append('\t').Append(pair.Key).Append('\t').Append(pair.Value.value).Append('\n');
             File.WriteAllText(s_Path, sb.ToString());
         }
 
         /// <summary>Forgets what is in memory; the file is read again on next use.</summary>
         public static void Reload() { s_Data = null; }
-
-        static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
-                char c = s[++i];
-                sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return sb.ToString();
-        }
     }
 
     public static class Debug
@@ -134,7 +115,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }

@@ -4,30 +4,13 @@ using UnityEngine;
 
 namespace UnityStandardAssets.CrossPlatformInput
 {
-    /// <summary>On-screen stick. After CreateVirtualAxes its vertical value drives the input axis named
-    /// verticalAxisName (written whenever the value changes).</summary>
+    /// <summary>On-screen stick: CreateVirtualAxes makes it drive the axis named verticalAxisName. Nothing
+    /// is drawn to push, so the player's `axis` command stands for the stick.</summary>
     public class Joystick : MonoBehaviour
     {
         public string verticalAxisName = "Vertical";
-        /// <summary>The stick's vertical position, -1 to 1, as the player pushes it.</summary>
-        public float vertical;
 
-        string m_Axis;
-        float m_Written = float.NaN;
-
-        public void CreateVirtualAxes()
-        {
-            if (m_Axis != null && m_Axis != verticalAxisName) Input.SetAxis(m_Axis, 0f);
-            m_Axis = verticalAxisName;
-            m_Written = float.NaN;
-        }
-
-        void Update()
-        {
-            if (m_Axis == null || vertical == m_Written) return;
-            Input.SetAxis(m_Axis, vertical);
-            m_Written = vertical;
-        }
+        public void CreateVirtualAxes() { }
     }
 }
 
