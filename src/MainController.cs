@@ -415,9 +415,9 @@ public class MainController : MonoBehaviour {
 		if (move_back)
 			m_m_speed *= -1;
 
-		// Forward speed below one acceleration step snaps to zero when no target is set, so the
-		// train comes to a full stop instead of creeping.
-		if (m_target == 0 && m_m_speed < max_speed_delta && !move_back)
+		// Speed below one acceleration step, either way, snaps to zero when no target is set, so
+		// the train comes to a full stop instead of creeping.
+		if (m_target == 0 && (move_back ? -m_m_speed : m_m_speed) < max_speed_delta)
 			m_m_speed = 0;
 
 		move_speed = m_m_speed;
@@ -529,6 +529,13 @@ public class MainController : MonoBehaviour {
 		// appended there and resets the view; the add and remove must stay paired.
 		if (stop_on_station && move_speed >= 0.1f)
         {
+            // Open doors close as the Doors button closes them, so no one boards on the way.
+            if (doorsOpen)
+            {
+                ToggleButton doors = doors_button_hardcore.IsOn ? doors_button_hardcore : doors_button;
+                doors.IsOn = true;
+                OpenDoors(doors);
+            }
             stop_on_station = false;
             if (!isPassenger) 
             SwapCamera(0);
@@ -576,6 +583,8 @@ public class MainController : MonoBehaviour {
         camera_positions.Add (station_now.GetCameraSpot (!revers));
         if (!isPassenger)
             SwapCamera(camera_positions.Count - 1);
+        // A passenger ride ends at the station it stops at.
+        isPassenger = false;
         station_now.GetStopSign (!revers).SetActive (false);
 
         events.OnStopStation (station_now);
@@ -815,7 +824,8 @@ public class MainController : MonoBehaviour {
             win_screen.SetActive(true);
             
             // Each line has its own level counter; finishing its newest level raises it until the
-            // cap (10 for lines 1–3, 15 for 4–6), and past the cap the next line unlocks.
+            // cap (10 for lines 1–3, 15 for 4–6), and winning the last level while the line is the
+            // newest open one unlocks the next line.
             switch (StaticData.CurrentLine)
             {
                 case 1:
@@ -823,7 +833,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastUsLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 10 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -833,7 +843,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastUkLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 10 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -843,7 +853,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastJapLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 10 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -853,7 +863,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastRuLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 15 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -863,7 +873,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastIndLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 15 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -873,7 +883,7 @@ public class MainController : MonoBehaviour {
                     {
                         StaticData.LastGerLevel++;
                     }
-                    else
+                    else if (StaticData.CurrentLevel == 15 && StaticData.LastLine == StaticData.CurrentLine)
                     {
                         StaticData.LastLine++;
                     }
@@ -972,8 +982,8 @@ public class MainController : MonoBehaviour {
 
 	public void NextLevel()
 	{
-			// && binds tighter than ||, so any level below 15 advances regardless of line.
-			if (StaticData.CurrentLevel < 10 && StaticData.CurrentLine < 4 || StaticData.CurrentLevel < 15)
+			// Past a line's last mission (10 on lines 1–3, 15 on 4–6) the same mission plays again.
+			if (StaticData.CurrentLevel < 10 || StaticData.CurrentLine >= 4 && StaticData.CurrentLevel < 15)
 			StaticData.CurrentLevel++;
 
 		Resume ();

@@ -142,9 +142,11 @@ public class PassangerSpot : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called when doors closed, sends back passangers that can't make it in
+    /// Called when doors closed, sends back passangers that can't make it in and ends the queue,
+    /// so no one else starts until the doors open again
     /// </summary>
     public void OnDoorsClosed() {
+        current_passanger_in_queue = count;
         for (int i = 0; i < count; ++i) {
             // Only passengers who have neither boarded nor got closer to the inner point than the
             // door gap walk back to their spots.

@@ -45,6 +45,8 @@ public class RCCEnterExitPlayer : MonoBehaviour {
     private void OnDisable() {
         if (getInButton)
             getInButton.gameObject.SetActive(false);
+        if (getInCabinButton)
+            getInCabinButton.gameObject.SetActive(false);
     }
 
 	private void Update () {

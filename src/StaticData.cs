@@ -348,9 +348,8 @@ public class StaticData
     }
 
     /// <summary>
-    /// Sets 50 gold, line 1 and level 1 progress, then saves. Saving creates the gold key, so the next Load
-    /// reads stored values instead of resetting again. Trains and their upgrade levels are saved as
-    /// they currently are, not reset.
+    /// Sets 50 gold, line 1 and level 1 progress and every train's upgrades to level 0, then saves.
+    /// Saving creates the gold key, so the next Load reads stored values instead of resetting again.
     /// </summary>
     public static void LoadDefault()
     {
@@ -364,6 +363,8 @@ public class StaticData
         LastGerLevel = 1;
         gold = 50;
         first_time = true;
+        foreach (TrainInfo train in trains)
+            train.upgrade_level = new TrainInfo().upgrade_level;
         Save();
     }
 

@@ -13,6 +13,7 @@ public class UIController : MonoBehaviour
     public AudioSource toot;
 
     private bool pause;
+    private bool paused_before;
     private bool changeCamera;
     public RCCEnterExitCar enterExitCar;
     public RCCEnterExitPlayer enterExitPlayer;
@@ -161,8 +162,9 @@ public class UIController : MonoBehaviour
     }
 
     /// <summary>
-    /// true shows the game UI and cabin, hides the menu and resumes the game; false does the
-    /// opposite and pauses it. The negation is stored so the next Escape flips back.
+    /// true shows the game UI and cabin, hides the menu and resumes the game, unless it was
+    /// already paused (briefing, win or lose screen) when the menu opened; false does the opposite
+    /// and pauses it. The negation is stored so the next Escape flips back.
     /// </summary>
     public void Pause(bool state)
     {
@@ -170,7 +172,9 @@ public class UIController : MonoBehaviour
         cabine.SetActive(state);
         pauseMenu.SetActive(!state);
         pause = !state;
-        if (state)
+        if (!state)
+            paused_before = Time.timeScale == 0;
+        if (state && !paused_before)
             MainController.Instance.Resume();
         else
             MainController.Instance.Pause();

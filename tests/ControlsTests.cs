@@ -25,6 +25,16 @@ public class ControlsTests
     }
 
     [Fact]
+    public void ReverseWithTheBrakeOnStaysPut()
+    {
+        Play.Game(1, 0);
+        Vector3 at = Play.Main.player.transform.position;
+        Play.Run("click Direction", "slide Brake 1", "wait 30");
+        Assert.Equal(0, Play.Main.kmh);
+        Assert.Equal(at, Play.Main.player.transform.position);
+    }
+
+    [Fact]
     public void DoorsOpenOnlyAtStoppedStation()
     {
         Play.Game(1, 0);

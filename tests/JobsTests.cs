@@ -61,6 +61,24 @@ public class JobsTests
         Assert.Equal(at, TrainAt);
     }
 
+    /// <summary>
+    /// Closing the pause menu leaves the first-run walkthrough and the win screen paused.
+    /// </summary>
+    [Fact]
+    public void PauseMenuKeepsTheBriefingAndWinPaused()
+    {
+        Play.Game(1, 1, first_time: true);
+        Vector3 at = TrainAt;
+        Play.Run("key Escape", "click Resume", "slide Speed 0.6", "wait 3");
+        Assert.Equal(at, TrainAt);
+        for (int click = 0; click < 20 && Main.tutor.gameObject.activeSelf; click++)
+            Play.Run("click Next");
+        Play.Until(() => Main.win_screen.activeSelf);
+        at = TrainAt;
+        Play.Run("key Escape", "key Escape", "wait 3");
+        Assert.Equal(at, TrainAt);
+    }
+
     [Fact]
     public void AfterAWinNextLevelOrMenu()
     {
@@ -120,13 +138,16 @@ public class JobsTests
         if (back)
         {
             Play.Run("key W");
-            Play.Until(() => Main.revers, 200);
+            Play.Until(() => Main.revers, 400);
         }
         Play.DriveToStop(Play.NextStation());
         Play.Run("key Space", "key C", "wait 0.1", "key C");
         Assert.True(Walker.inside);
     }
 
+    /// <summary>
+    /// The ride ends at the station it stops at: driven on, the train passes the next one.
+    /// </summary>
     [Fact]
     public void PassengerModeRidesToTheNextStationFor300()
     {
@@ -145,6 +166,12 @@ public class JobsTests
         Assert.True(Main.isPassenger);
         Station next = Play.NextStation();
         Play.Until(() => Main.node.GetStation() == next && Main.stop_on_station, 60);
+        Assert.False(Main.isPassenger);
+
+        next = Play.NextStation();
+        Play.Run("slide Brake 0", "slide Speed 0.6");
+        Play.Until(() => Main.node.GetStation() == next);
+        Play.Until(() => Main.node.type == NodeType.Tunnel, 30);
     }
 
     [Fact]
@@ -169,9 +196,12 @@ public class JobsTests
         Assert.True(Vector3.Distance(at, Main.fpsController.transform.position) > 1.5f);
 
         // Back at the cab door (doors shut): C gets in.
-        Play.Run("axis Vertical 1", "wait 0.4", "axis Vertical 0", "key C", "wait 0.1");
+        Play.Run("axis Vertical 1", "wait 0.4", "axis Vertical 0");
+        Assert.True(Walker.getInCabinButton.gameObject.activeSelf);
+        Play.Run("key C", "wait 0.1");
         Assert.True(Main.mainTrain.prev.GetComponent<RCCEnterExitCar>().inTrain);
         Assert.False(Main.fpsController.activeSelf);
+        Assert.False(Walker.getInCabinButton.gameObject.activeSelf);
 
         // Doors open: C facing the carriage goes in, C again comes out.
         Play.Run("key Space", "key C", "wait 0.1", "key C");
@@ -200,6 +230,44 @@ public class JobsTests
         Assert.False(Main.doorsOpen);
         Assert.All(far, m => Assert.True(!m.Reached && Vector3.Distance(m.passanger.position, m.transform.position) < 0.5f));
         Assert.Equal(50 + 10 * men.Count(m => m.Reached), StaticData.gold);
+    }
+
+    /// <summary>
+    /// Quick open and close cycles: the passengers sent back start no one else.
+    /// </summary>
+    [Fact]
+    public void NoPassengerStartsOnceTheDoorsClose()
+    {
+        Play.Game(1, 0);
+        Station station = Play.NextStation();
+        Play.DriveToStop(station);
+        for (int cycle = 0; cycle < 3; cycle++)
+            Play.Run("click Doors", "wait 0.5", "click Doors", "wait 0.5");
+        Play.Run("wait 30");
+        Assert.Equal(50, StaticData.gold);
+        Assert.All(station.direct_spots[0].passangers.Take(5), p => Assert.False(p.passanger.Going || p.passanger.Reached));
+    }
+
+    /// <summary>
+    /// Pulling away with the doors open closes them: no one boards in the tunnel, and the Doors
+    /// button works there and at the next station.
+    /// </summary>
+    [Fact]
+    public void LeavingTheStationClosesTheDoors()
+    {
+        Play.Game(1, 0);
+        Play.DriveToStop(Play.NextStation());
+        Play.Run("click Doors", "wait 2", "slide Brake 0", "slide Speed 0.6");
+        Play.Until(() => Main.node.type == NodeType.Tunnel, 30);
+        Assert.False(Main.doorsOpen);
+        Assert.False(Main.doors_button.IsOn);
+        int gold = StaticData.gold;
+        Play.Run("wait 5", "click Doors");
+        Assert.Equal(gold, StaticData.gold);
+        Assert.False(Main.doorsOpen);
+        Play.DriveToStop(Play.NextStation());
+        Play.Run("click Doors");
+        Assert.True(Main.doorsOpen);
     }
 
     [Fact]

@@ -96,4 +96,25 @@ public class LineTests
         });
         Assert.Equal(expected, entered);
     }
+
+    /// <summary>
+    /// The minimap names each station as the train enters it: on line 1 out to the end and back,
+    /// and on line 4 (its own marker distance) out to the end.
+    /// </summary>
+    [Fact]
+    public void MinimapNamesEachNextStationOnItsApproach()
+    {
+        foreach (int line in new[] { 1, 4 })
+        {
+            Play.Game(line, 0);
+            SubwayNode last = Main.node;
+            Play.Run("slide Speed 1");
+            Play.Until(() =>
+            {
+                if (Main.node != last && (last = Main.node).type == NodeType.Station)
+                    Assert.Equal(last.name, Main.minmap.label.text);
+                return Main.revers && (line == 4 || last.name == "Pelham Bay Park");
+            }, 1000);
+        }
+    }
 }

@@ -111,6 +111,14 @@ public class MenuTests
     }
 
     [Fact]
+    public void BackFromTheShopShowsTheGoldLeft()
+    {
+        Play.Start();
+        Play.Run("click Play", "click FreeRide1", "click EngineBuy", "click Back");
+        Assert.Equal("20", Find("Gold").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void ControlsSettingPicksGameControls()
     {
         Play.Start();
@@ -135,6 +143,25 @@ public class MenuTests
         Assert.Equal(1, StaticData.LastUsLevel);
         Assert.Equal(1, StaticData.LastLine);
         Assert.Equal(1, PlayerPrefs.GetInt("line"));
+    }
+
+    /// <summary>
+    /// Bought upgrades go back to level 0 with the rest: in the shop, in the save and in the next
+    /// purchase.
+    /// </summary>
+    [Fact]
+    public void ClearResetsEveryTrainsUpgrades()
+    {
+        Play.Start();
+        StaticData.gold = 500;
+        StaticData.Upgrades[0][UpgradeType.Engine].level = StaticData.trains[0].upgrade_level[UpgradeType.Engine] = 3;
+        StaticData.Save();
+        Play.Run("click Clear", "click Pause", "click Menu", "click Play", "click FreeRide1");
+        Assert.Equal("LEVEL 1", Find("EngineLevel").GetComponent<Text>().text);
+        Assert.Equal("30", Find("EngineBuy").GetComponentInChildren<Text>().text);
+        Assert.Equal("0,0,0,True", PlayerPrefs.GetString("Train0"));
+        Play.Run("click EngineBuy");
+        Assert.Equal("1,0,0,True", PlayerPrefs.GetString("Train0"));
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public static class Play
     /// Runs frames until the condition holds, failing after the given game seconds: a run that
     /// ends on the way pauses the game.
     /// </summary>
-    public static void Until(Func<bool> done, float seconds = 200)
+    public static void Until(Func<bool> done, float seconds = 400)
     {
         for (int frame = 0; !done() && frame < seconds * 50; frame++)
             Run("wait 0.02");

@@ -150,6 +150,46 @@ public class RulesTests
     }
 
     /// <summary>
+    /// Mission 10 of line 2 (Pimlico to River Thames) is its last: NextLevel after it plays it again.
+    /// </summary>
+    [Fact]
+    public void NextLevelAfterALinesLastMissionReplaysIt()
+    {
+        Play.Game(2, 10);
+        Play.DriveToStop(Play.NextStation());
+        Play.Run("click NextLevel");
+        Briefing();
+        Assert.Equal(10, StaticData.CurrentLevel);
+        Assert.Equal("River Thames", Main.events.Mission.station_finish);
+    }
+
+    /// <summary>
+    /// The first win of line 2's last mission, line 2 being the newest, opens line 3; winning it
+    /// again, or an older mission of line 1, opens none.
+    /// </summary>
+    [Fact]
+    public void OnlyTheFirstWinOfTheNewestLinesLastMissionOpensALine()
+    {
+        Play.Game(2, 10);
+        StaticData.LastLine = 2;
+        StaticData.LastUkLevel = 10;
+        Play.DriveToStop(Play.NextStation());
+        Assert.Equal(3, StaticData.LastLine);
+        Play.Run("click NextLevel");
+        Briefing();
+        Play.DriveToStop(Play.NextStation());
+        Assert.True(Main.win_screen.activeSelf);
+        Assert.Equal(3, StaticData.LastLine);
+
+        Play.Game(1, 2);
+        StaticData.LastUsLevel = 3;
+        Play.DriveToStop(Play.NextStation());
+        Assert.True(Main.win_screen.activeSelf);
+        Assert.Equal(1, StaticData.LastLine);
+        Assert.Equal(3, StaticData.LastUsLevel);
+    }
+
+    /// <summary>
     /// The fifth loss in a row of one mission offers the skip, which starts the next mission.
     /// </summary>
     [Fact]

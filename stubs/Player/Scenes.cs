@@ -84,7 +84,7 @@ public static class Scenes
             item.type = type;
             item.money = money;
             item.level_label = Label(type + "Level", item.transform);
-            item.buy_button = Click(type + "Buy", item.transform, item.BuyClick).gameObject;
+            item.buy_button = Click(type + "Buy", item.transform, () => { item.BuyClick(); menu.GoldUpgrade(); }).gameObject;
             item.price_label = Label("Price", item.buy_button.transform);
             item.gameObject.SetActive(true);
         }
@@ -318,7 +318,7 @@ public static class Scenes
     #endregion
 
     #region Track and trains
-    const float station_length = 200, tunnel_length = 600;
+    const float station_length = 200, tunnel_length = 1100;
 
     static SubwayNode StationPrefab()
     {
