@@ -13,7 +13,7 @@ public class UIController : MonoBehaviour
     public AudioSource toot;
 
     private bool pause;
-    private bool paused_before;
+    private bool pausedBefore;
     private bool changeCamera;
     public RCCEnterExitCar enterExitCar;
     public RCCEnterExitPlayer enterExitPlayer;
@@ -173,8 +173,8 @@ public class UIController : MonoBehaviour
         pauseMenu.SetActive(!state);
         pause = !state;
         if (!state)
-            paused_before = Time.timeScale == 0;
-        if (state && !paused_before)
+            pausedBefore = Time.timeScale == 0;
+        if (state && !pausedBefore)
             MainController.Instance.Resume();
         else
             MainController.Instance.Pause();
