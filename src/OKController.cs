@@ -34,7 +34,7 @@ public class OKController : MonoBehaviour
 
         // Pitch clamp. When the mouse pushes toward a limit and the camera is already within 12
         // degrees of it, pitch snaps to the limit and this frame's mouse Y is ignored. DeltaAngle
-        // handles the 0..360 wrap, so 350 counts as -10.
+        // handles the 0..360 wrap, so 350 counts as -10. A faster turn stops at the limit.
         bool max_y = (MouseYAxis < 0) ? (Mathf.DeltaAngle(cameraRotation.x, maxY) < limit && Mathf.DeltaAngle(cameraRotation.x, maxY) > -limit) : false;
         bool min_y = (MouseYAxis > 0) ? (Mathf.DeltaAngle(cameraRotation.x, minY) < limit && Mathf.DeltaAngle(cameraRotation.x, minY) > -limit) : false;
 
@@ -49,7 +49,7 @@ public class OKController : MonoBehaviour
         else
         {
             cameraRotation = camera.transform.localEulerAngles;
-            cameraRotation.x = camera.transform.localEulerAngles.x - MouseYAxis * speed;
+            cameraRotation.x = Mathf.Clamp(Mathf.DeltaAngle(0, camera.transform.localEulerAngles.x - MouseYAxis * speed), minY, maxY);
         }
 
         playerRotation.y = gameObject.transform.localEulerAngles.y + MouseXAxis * speed;

@@ -101,6 +101,8 @@ public class RCCEnterExitCar : MonoBehaviour {
         MainController.Instance.getOutButton.gameObject.SetActive(false);
 
         player.gameObject.SetActive(true);
+        // The walker no longer rides along with the train.
+        player.transform.SetParent(null);
 
         // The exit place comes from the controller's current point rather than from
         // getOutPosition.

@@ -14,6 +14,7 @@ public class UIController : MonoBehaviour
 
     private bool pause;
     private bool pausedBefore;
+    private CursorLockMode cursorBefore;
     private bool changeCamera;
     public RCCEnterExitCar enterExitCar;
     public RCCEnterExitPlayer enterExitPlayer;
@@ -162,9 +163,10 @@ public class UIController : MonoBehaviour
     }
 
     /// <summary>
-    /// true shows the game UI and cabin, hides the menu and resumes the game, unless it was
-    /// already paused (briefing, win or lose screen) when the menu opened; false does the opposite
-    /// and pauses it. The negation is stored so the next Escape flips back.
+    /// true shows the game UI and cabin, hides the menu, puts the cursor back as it was and resumes
+    /// the game, unless it was already paused (briefing, win or lose screen) when the menu opened;
+    /// false does the opposite, frees the cursor for the menu and pauses it. The negation is stored
+    /// so the next Escape flips back.
     /// </summary>
     public void Pause(bool state)
     {
@@ -173,7 +175,11 @@ public class UIController : MonoBehaviour
         pauseMenu.SetActive(!state);
         pause = !state;
         if (!state)
+        {
             pausedBefore = Time.timeScale == 0;
+            cursorBefore = Cursor.lockState;
+        }
+        Cursor.lockState = state ? cursorBefore : CursorLockMode.None;
         if (state && !pausedBefore)
             MainController.Instance.Resume();
         else

@@ -42,14 +42,18 @@ public class UpgradeItem : MonoBehaviour
     }
 
     /// <summary>
-    /// At the last level (prices.Length - 1) the button is hidden instead of priced. The label adds
-    /// 1, so stored level 0 reads LEVEL 1.
+    /// At the last level (prices.Length - 1) the button is hidden instead of priced; below it, it is
+    /// shown. The label adds 1, so stored level 0 reads LEVEL 1.
     /// </summary>
     void UpdateButton()
     {
         if (StaticData.Upgrades[StaticData.SelectedTrain][type].level == StaticData.Upgrades[StaticData.SelectedTrain][type].prices.Length - 1)
             buy_button.SetActive(false);
-        else price_label.text = GetPrice.ToString();
+        else
+        {
+            buy_button.SetActive(true);
+            price_label.text = GetPrice.ToString();
+        }
 
         level_label.text = "LEVEL " + (StaticData.Upgrades[StaticData.SelectedTrain][type].level + 1).ToString();
     }

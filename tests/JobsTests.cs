@@ -53,12 +53,16 @@ public class JobsTests
         Assert.False(Main.uiController.pauseMenu.activeSelf);
         Assert.NotEqual(at, TrainAt);
 
-        // Escape opens the same menu, so it must stop the train as well.
+        // Escape opens the same menu, so it must stop the train as well, and free ride's locked
+        // cursor is freed for its buttons until it closes.
         Play.Run("key Escape");
         Assert.True(Main.uiController.pauseMenu.activeSelf);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
         at = TrainAt;
         Play.Run("wait 1");
         Assert.Equal(at, TrainAt);
+        Play.Run("key Escape");
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     }
 
     /// <summary>
@@ -194,6 +198,16 @@ public class JobsTests
         Vector3 at = Main.fpsController.transform.position;
         Play.Run("axis Vertical -1", "wait 0.4", "axis Vertical 0");
         Assert.True(Vector3.Distance(at, Main.fpsController.transform.position) > 1.5f);
+
+        // A fast look up stops at the pitch limit: the eye never tips over backwards.
+        Transform eye = Main.fpsController.GetComponent<OKController>().camera.transform;
+        Play.Run("axis Mouse Y -6");
+        for (int frame = 0; frame < 10; frame++)
+        {
+            Play.Run("wait 0.02");
+            Assert.True((eye.localRotation * Vector3.forward).z > 0.25f);
+        }
+        Play.Run("axis Mouse Y 0");
 
         // Back at the cab door (doors shut): C gets in.
         Play.Run("axis Vertical 1", "wait 0.4", "axis Vertical 0");

@@ -36,6 +36,11 @@ public class JoinsTests
         Play.Run("key C", "wait 0.1");
         exit = Play.Main.node.GetStation().GetExitPoint(!Play.Main.revers).position;
         Assert.True(Vector3.Distance(exit, Play.Main.fpsController.transform.position) < 0.01f);
+
+        // Back in and out again: the walker stays there when the train pulls away.
+        Play.Run("key C", "wait 0.1", "key C", "wait 0.1", "slide Speed 0.6", "wait 2");
+        Assert.True(Play.Main.kmh > 0);
+        Assert.True(Vector3.Distance(exit, Play.Main.fpsController.transform.position) < 0.01f);
     }
 
     [Fact]

@@ -108,6 +108,11 @@ public class MenuTests
         Play.Run("click BrakesBuy");
         Assert.Equal(9, StaticData.Upgrades[0][UpgradeType.Brakes].level);
         Assert.Null(Find("BrakesBuy"));
+
+        // Another train's brakes are not maxed: its shop sells them.
+        StaticData.SelectedTrain = 1;
+        Play.Run("click Back", "click Play", "click FreeRide1");
+        Assert.NotNull(Find("BrakesBuy"));
     }
 
     [Fact]

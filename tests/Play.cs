@@ -24,6 +24,7 @@ public static class Play
         StaticData.Loaded = false;
         StaticData.CurrentLine = 1;
         StaticData.CurrentLevel = 0;
+        StaticData.SelectedTrain = 0;
         StaticData.lastLosedLine = StaticData.lastLosedLevel = StaticData.levelsLosed = 0;
         foreach (TrainInfo train in StaticData.trains)
             foreach (UpgradeType type in Enum.GetValues(typeof(UpgradeType)))

@@ -67,11 +67,11 @@ namespace DigitalRuby.RainMaker
             if (AudioSource.isPlaying)
             {
                 // Each frame moves a deltaTime fraction of the remaining gap. For example, volume
-                // 1 toward 0 with deltaTime 0.02 becomes 0.98. The source is stopped only when the
-                // result is exactly 0.
+                // 1 toward 0 with deltaTime 0.02 becomes 0.98. Fading out, the source is stopped
+                // once the volume is below 0.01, as the fade never quite reaches 0.
                 float newVolume = Mathf.Lerp(AudioSource.volume, TargetVolume, Time.deltaTime);
                 AudioSource.volume = newVolume;
-                if (newVolume == 0.0f)
+                if (TargetVolume == 0.0f && newVolume < 0.01f)
                 {
                     AudioSource.Stop();
                 }
