@@ -26,25 +26,25 @@ public class LevelButton : MonoBehaviour
 		// hierarchy changes which mission each one starts.
 		id = transform.GetSiblingIndex () + 1;
 		curLine = StaticData.CurrentLine;
-		int prevLines = 0;
+		int lastLevel = 0;
 		switch (curLine) {
 		case 1:
-			prevLines = StaticData.LastUsLevel;
+			lastLevel = StaticData.LastUsLevel;
 			break;
 		case 2:
-			prevLines = StaticData.LastUkLevel;
+			lastLevel = StaticData.LastUkLevel;
 			break;
 		case 3:
-			prevLines = StaticData.LastJapLevel;
+			lastLevel = StaticData.LastJapLevel;
 			break;
 		case 4:
-			prevLines = StaticData.LastRuLevel;
+			lastLevel = StaticData.LastRuLevel;
 			break;
 		case 5:
-			prevLines = StaticData.LastIndLevel;
+			lastLevel = StaticData.LastIndLevel;
 			break;
 		case 6:
-			prevLines = StaticData.LastGerLevel;
+			lastLevel = StaticData.LastGerLevel;
 			break;
 		default:
 			break;
@@ -53,7 +53,7 @@ public class LevelButton : MonoBehaviour
 
 		// Missions up to the last saved level for this line are unlocked; mission 1 is always
 		// unlocked.
-		if (id <= prevLines) {
+		if (id <= lastLevel) {
 			Open ();
 
 		}

@@ -122,7 +122,7 @@ public class MainController : MonoBehaviour {
 
     [SerializeField] private UnityStandardAssets.Characters.FirstPerson.MouseLook m_MouseLook;
 
-    bool flag = false;
+    bool distToStationKept = false;
     int camId = 0;
     float distToStation = 0;
     public bool camIsCabine = false;
@@ -234,7 +234,7 @@ public class MainController : MonoBehaviour {
 
     void CheckStationDistance() {
         if (node.type != NodeType.Station || !isPassenger) {
-            flag = false;
+            distToStationKept = false;
             return;
         }
 
@@ -244,11 +244,11 @@ public class MainController : MonoBehaviour {
         float dist = Vector3.Distance(player.transform.position, node.GetStation().GetStopSign(!revers).transform.position);
 
         if (events.not_stoped_at_station_yet) {
-            if (!flag) {
-                // The distance at the first tick of each approach is kept; flag resets whenever
-                // the node is not a station.
+            if (!distToStationKept) {
+                // The distance at the first tick of each approach is kept; distToStationKept resets
+                // whenever the node is not a station.
                 distToStation = dist;
-                flag = true;
+                distToStationKept = true;
             }
 
             // Under 8 units the train is fully braked; the later branches taper speed as the
@@ -387,40 +387,40 @@ public class MainController : MonoBehaviour {
 
         prev_move_speed = move_speed;
 
-		float m_m_speed = Mathf.Abs (move_speed);
+		float speed = Mathf.Abs (move_speed);
 		// The effective target is throttle minus brake, floored at 0 and capped at max_speed; for
 		// example, a throttle of 40 against a brake of 10 gives 30.
-		float m_target = Mathf.Clamp (target_speed - brake_speed, 0, max_speed);
+		float target = Mathf.Clamp (target_speed - brake_speed, 0, max_speed);
 		// Extra braking applies only when the brake exceeds the throttle, scaled by how far past:
 		// with brake 80, throttle 0 and max_brake_speed 80 it is 2 × brake_forece_multipler.
-		float extt_brk_spd = target_speed - brake_speed < 0 ? (1 + Mathf.Abs((target_speed - brake_speed) / max_brake_speed)) * brake_forece_multipler : 0f;
+		float extra_brake_speed = target_speed - brake_speed < 0 ? (1 + Mathf.Abs((target_speed - brake_speed) / max_brake_speed)) * brake_forece_multipler : 0f;
 
 
 		// Reversing is capped at a third of the forward target speed.
 		if (move_back)
-			m_target /= 3f;
+			target /= 3f;
 
-		if (m_target > m_m_speed) {
+		if (target > speed) {
 
             float s = SpdPlusDelta;
             if (move_back)
                 s /= revers_speed_devider;
-            m_m_speed += s;
+            speed += s;
 		}
 		else
-			m_m_speed -= SpdMinusDelta + extt_brk_spd;
+			speed -= SpdMinusDelta + extra_brake_speed;
 
 		// The magnitude is computed as positive, then the sign is restored so reverse motion
 		// yields a negative move_speed.
 		if (move_back)
-			m_m_speed *= -1;
+			speed *= -1;
 
 		// Speed below one acceleration step, either way, snaps to zero when no target is set, so
 		// the train comes to a full stop instead of creeping.
-		if (m_target == 0 && (move_back ? -m_m_speed : m_m_speed) < max_speed_delta)
-			m_m_speed = 0;
+		if (target == 0 && (move_back ? -speed : speed) < max_speed_delta)
+			speed = 0;
 
-		move_speed = m_m_speed;
+		move_speed = speed;
 
         // Camera turn rate rises linearly from min to max cam rotation speed as move_speed goes
         // from 0 to max_speed.

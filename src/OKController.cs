@@ -25,9 +25,9 @@ public class OKController : MonoBehaviour
         // This one factor scales both walking speed and mouse sensitivity.
         float speed = 5.0f;
 
-        float translationForward = Input.GetAxis("Horizontal");
-        float translationLeft = Input.GetAxis("Vertical");
-        gameObject.transform.Translate(translationForward * speed * Time.deltaTime, 0, translationLeft * speed * Time.deltaTime);
+        float translationRight = Input.GetAxis("Horizontal");
+        float translationForward = Input.GetAxis("Vertical");
+        gameObject.transform.Translate(translationRight * speed * Time.deltaTime, 0, translationForward * speed * Time.deltaTime);
 
         float MouseXAxis = Input.GetAxis("Mouse X");
         float MouseYAxis = Input.GetAxis("Mouse Y");

@@ -150,13 +150,12 @@ public class Passenger : MonoBehaviour {
     /// </summary>
     public bool HaveTimeToEnter {
         get {
-            // Despite the names, these are plain distances, not squared ones. The passenger is
-            // counted as close enough when nearer the inner point than the two waypoints are to
-            // each other: with a 2 unit gap, 1.5 away passes.
-            float sqr_dist_spot_to_platform = Vector3.Distance(passanger.position, waypoints[waypoints.Length - 1]);   //   dist between spot and platform
-            float sqr_dist_platform_to_platform = Vector3.Distance(waypoints[waypoints.Length - 2], waypoints[waypoints.Length - 1]); //  dist_between platforms
+            // The passenger is counted as close enough when nearer the inner point than the two
+            // waypoints are to each other: with a 2 unit gap, 1.5 away passes.
+            float dist_spot_to_platform = Vector3.Distance(passanger.position, waypoints[waypoints.Length - 1]);   //   dist between spot and platform
+            float dist_platform_to_platform = Vector3.Distance(waypoints[waypoints.Length - 2], waypoints[waypoints.Length - 1]); //  dist_between platforms
 
-            return sqr_dist_spot_to_platform < sqr_dist_platform_to_platform;
+            return dist_spot_to_platform < dist_platform_to_platform;
         }
     }
 

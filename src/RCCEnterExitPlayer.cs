@@ -185,17 +185,17 @@ public class RCCEnterExitPlayer : MonoBehaviour {
     /// </summary>
     private Transform GetNearestSpawnPoint() {
         float sqr_dist = float.MaxValue;
-        Transform nearest_door = null;
+        Transform nearest_point = null;
         foreach (Transform t in MainController.Instance.node.GetComponent<Station>().spawnPoints)
         {
             float cur_sqr_dist = (t.position - transform.position).sqrMagnitude;
             if (cur_sqr_dist < sqr_dist)
             {
                 sqr_dist = cur_sqr_dist;
-                nearest_door = t;
+                nearest_point = t;
             }
         }
-        return nearest_door;
+        return nearest_point;
     }
 
     private void GetOutCabine()
