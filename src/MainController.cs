@@ -68,7 +68,7 @@ public class MainController : MonoBehaviour {
 
 
     [Header("Custom")]
-    public new Light[] lights;
+    public Light[] lights;
 	public Light global_light;
 	public LayerMask light_on_mask;
 	public LayerMask light_off_mask;
@@ -168,7 +168,7 @@ public class MainController : MonoBehaviour {
     {
 
         StaticData.Init ();
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		revers_direction.OnClick += ChangeDirection;
 
@@ -325,11 +325,10 @@ public class MainController : MonoBehaviour {
             snd_controller.EnterStation();
 
 
-            Transform train = station_now.transform;
             Vector3[] path = revers ? node.WayPointRevers : node.WayPointDirect;
 			// Start the train at the first waypoint within 5 units of the stop sign, so a mission
 			// that begins at a station opens already stopped at the platform.
-			while (ind < path.Length - 1 && Vector3.Distance (train.TransformPoint(path [ind]), station_now.GetStopSign (!revers).transform.position) > 5)
+			while (ind < path.Length - 1 && Vector3.Distance (station_now.transform.TransformPoint(path [ind]), station_now.GetStopSign (!revers).transform.position) > 5)
             {
                 ind++;
 			}
@@ -482,15 +481,13 @@ public class MainController : MonoBehaviour {
 		if (move_speed <= 0.1f)
 			return;
 
-		Vector3 pos = player.transform.position;
-		float delta = Vector3.Distance (pos, t2.position);
+		float delta = Vector3.Distance (player.transform.position, t2.position);
 
 		// The step is capped at the distance to the target so the train cannot overshoot a
 		// waypoint.
 		player.Move (Mathf.Min (delta, move_speed * Time.deltaTime), t2);
         
 
-		pos.y = t2.position.y;
 		if (delta < check_dist || player.transform.InverseTransformPoint (t2.position).z <= 0)
 			next_target ();
 	}
@@ -1021,7 +1018,6 @@ public class MainController : MonoBehaviour {
         doorsOpen = true;
 
         Train train = mainTrain.prev;
-        Train train_for_animation = mainTrain;
 
         // The toggle is flipped here and the new state decides whether doors open or close.
         sender.IsOn = !sender.IsOn;
@@ -1062,7 +1058,6 @@ public class MainController : MonoBehaviour {
                  door.parent.parent.GetComponent<Animator>().SetTrigger(node.GetComponent<Station>().platform_at_right ? "Right" : "Left");
                 break;
             }
-            train_for_animation = train;
             train = train.prev;
 
         }
@@ -1080,7 +1075,6 @@ public class MainController : MonoBehaviour {
         doorsOpen = true;
 
         Train train = mainTrain.prev;
-        Train train_for_animation = mainTrain;
 
 
         snd_controller.OpenDoors();
@@ -1099,7 +1093,6 @@ public class MainController : MonoBehaviour {
                     door.parent.parent.GetComponent<Animator>().SetTrigger(node.GetComponent<Station>().platform_at_right ? "Right" : "Left");
                 break;
             }
-            train_for_animation = train;
             train = train.prev;
 
         }
@@ -1210,7 +1203,7 @@ public class MainController : MonoBehaviour {
 
         if (CameraIsDefault)
         {
-            cam.transform.SetParent(base.transform);
+            cam.transform.SetParent(transform);
             cam.transform.position = camera_positions[0].parent.position;
 			cam.transform.rotation = camera_positions[0].parent.rotation;
             Debug.Log("CameraIsDefault");

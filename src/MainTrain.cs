@@ -86,10 +86,8 @@ public class MainTrain : Train {
     public Transform[] GetAllDoors(bool right) {
         List<Transform> list_doors = new List<Transform>();
         Train cur = prev;
-        Train parent = this;
         while (cur != null) {
             list_doors.AddRange(cur.GetDoors(right));
-            parent = cur;
             cur = cur.prev;
         }
         return list_doors.ToArray();

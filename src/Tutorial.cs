@@ -306,8 +306,7 @@ public class Tutorial : MonoBehaviour
 	/// </summary>
 	void _showText()
 	{
-		string message = parts [lvl][part];
-		label.text = message;
+		label.text = parts [lvl][part];
 	}
 
 	/// <summary>
