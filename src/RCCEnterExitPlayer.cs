@@ -34,7 +34,7 @@ public class RCCEnterExitPlayer : MonoBehaviour {
     void Start() {
         // Clicking get-in only reaches the cab script held from OnEnable, and canAct is cleared
         // again in the same handler, so the Update branch never runs from this button.
-        getInButton.onClick.AddListener(() => { canAct = true; showGui = false; showGui = false; getInButton.gameObject.SetActive(false); CoroutineStartForDCP(); canAct = false; });
+        getInButton.onClick.AddListener(() => { canAct = true; showGui = false; getInButton.gameObject.SetActive(false); CoroutineStartForDCP(); canAct = false; });
         getInCarriageButton.onClick.AddListener(() => { GetInCarriage(); });
         getOutCarriageButton.onClick.AddListener(() => { GetOutCarriage(); });
         getInCabinButton.onClick.AddListener(() => { GetInCabine(); });

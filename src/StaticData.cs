@@ -388,7 +388,6 @@ public class StaticData
         LastIndLevel = PlayerPrefs.GetInt(_indLevel);
         LastGerLevel = PlayerPrefs.GetInt(_gerLevel);
         gold = PlayerPrefs.GetInt(_gold);
-        LastLevel  = PlayerPrefs.GetInt(_level);
         LastLine = PlayerPrefs.GetInt("line", 1);
         first_time = (PlayerPrefs.GetInt(_first_time) == 1);
 

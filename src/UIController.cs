@@ -126,7 +126,6 @@ public class UIController : MonoBehaviour
                             // dropped again.
                             enterExitPlayer.canAct = true;
                             enterExitPlayer.showGui = false;
-                            enterExitPlayer.showGui = false;
                             enterExitPlayer.CoroutineStartForDCP();
                             enterExitPlayer.canAct = false;
 
