@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The four joins mended in the first commit's scripts, each followed through the job that needs it.
+/// Getting out at the station's exit point, getting into the cab, the first-run walkthrough and
+/// the bought capacity, each followed through the job that needs it.
 /// </summary>
 public class JoinsTests
 {
